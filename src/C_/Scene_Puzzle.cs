@@ -456,7 +456,7 @@ public class Scene_Puzzle : MonoBehaviour
 			tutorial = Instantiate(Tutorials[0]) as GameObject;
 		}
 		else if (Global.World == 1 && Global.Level == 2 &&
-		         SaveManager.myMode == SaveManager.PuzzleMode.Standard)
+		         SaveManager.myMode == SaveManager.PuzzleMode.Normal)
 		{
 			tutorial = Instantiate(Tutorials[1]) as GameObject;
 		}
