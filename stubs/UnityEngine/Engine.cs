@@ -219,7 +219,7 @@ namespace UnityEngine
 				return;
 			obj.destroyed = true;
 			GameObject go = obj as GameObject;
-			if (go == null)
+			if (ReferenceEquals(go, null))
 			{
 				((Component)obj).gameObject.components.Remove((Component)obj);
 				return;
@@ -246,7 +246,7 @@ namespace UnityEngine
 				if (!(pair.Key is Component) || pair.Key is Transform)
 					continue;
 				foreach (FieldInfo f in pair.Key.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-					if (!f.IsInitOnly && !f.IsNotSerialized)
+					if (!f.IsInitOnly)
 						f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
 			}
 			AwakeTree(copy);
