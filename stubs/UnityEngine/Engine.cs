@@ -71,7 +71,7 @@ namespace UnityEngine
 				pendingScene = name;
 		}
 
-		/// <summary>Runs one frame: input and mouse messages, Start and Update, due Invokes, coroutines, OnGUI, then
+		/// <summary>Runs one frame: input and mouse messages, Start for the behaviours not yet started, Update, due Invokes, coroutines, OnGUI, then
 		/// the frame's Destroys and scene change.</summary>
 		public static void Step()
 		{
@@ -80,15 +80,14 @@ namespace UnityEngine
 			Input.BeginFrame();
 			GameObject[] frame = objects.ToArray();
 			foreach (MonoBehaviour mb in Behaviours(frame))
-			{
 				if (!mb.started)
 				{
 					mb.started = true;
 					Send(mb, "Start");
 				}
-				if (Runs(mb))
+			foreach (MonoBehaviour mb in Behaviours(frame))
+				if (mb.started)
 					Send(mb, "Update");
-			}
 			foreach (Invocation inv in invocations.Where(i => i.time <= Time.time).OrderBy(i => i.time).ToArray())
 			{
 				invocations.Remove(inv);
