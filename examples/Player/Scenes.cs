@@ -96,7 +96,7 @@ public static class Scenes
 	{
 		Add<Scene_Loading>(Text("Percent", "0%", 0, -0.5f), s => s.texturesToLoad = new[] {
 			new TexturesToLoad { name = "Planet", frames = 6 }, new TexturesToLoad { name = "Spirit", frames = 2 }, new TexturesToLoad { name = "Title" } });
-		Add<Sprite_ProgressBar>(Picture("ProgressBar", 0, -1), p => p.MyProgressMode = Sprite_ProgressBar.ProgressMode.Percent);
+		Add<Sprite_ProgressBar>(Picture("ProgressBar", 0, -1), p => { p.MyProgressMode = Sprite_ProgressBar.ProgressMode.Percent; p.MyPivotArea = Sprite_ProgressBar.PivotArea.Left; });
 		Add<temp>(Text("Loaded", "", 0, -1.5f));
 	}
 
@@ -246,7 +246,7 @@ public static class Scenes
 		GameObject names = Obj("Names", -3, 1.2f);
 		GameObject nameTemplate = Add<GalleryNameController>(Text("GalleryArtName", ""));
 		Picture("NewArt", -1, 0, nameTemplate);
-		GameObject bar = Add<Sprite_ProgressBar>(Picture("LockBarTop", 1.5f, -1.5f), p => p.MyProgressMode = Sprite_ProgressBar.ProgressMode.Percent);
+		GameObject bar = Add<Sprite_ProgressBar>(Picture("LockBarTop", 1.5f, -1.5f), p => { p.MyProgressMode = Sprite_ProgressBar.ProgressMode.Percent; p.MyPivotArea = Sprite_ProgressBar.PivotArea.Left; });
 		Add<Scene_Gallery>(Obj("Gallery"), g => {
 			g.textFolder = names;
 			g.images = Enumerable.Range(0, 8).Select(i => Picture("Picture" + i, 1.5f, 0.3f)).ToArray();

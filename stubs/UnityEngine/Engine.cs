@@ -71,7 +71,7 @@ namespace UnityEngine
 				pendingScene = name;
 		}
 
-		/// <summary>Runs one frame: input and mouse messages, Start for the behaviours not yet started, Update, due Invokes, coroutines, OnGUI, then
+		/// <summary>Runs one frame: the frame's input, Start for the behaviours not yet started, mouse messages, Update, due Invokes, coroutines, OnGUI, then
 		/// the frame's Destroys and scene change.</summary>
 		public static void Step()
 		{
@@ -85,6 +85,7 @@ namespace UnityEngine
 					mb.started = true;
 					Send(mb, "Start");
 				}
+			Input.SendMouseMessages();
 			foreach (MonoBehaviour mb in Behaviours(frame))
 				if (mb.started)
 					Send(mb, "Update");

@@ -99,6 +99,10 @@ namespace UnityEngine
 			nextTouches.Clear();
 			GUI.BeginFrame();
 			anyKeyDown = buttons.Count > 0 || keys.Count > 0 || mouseDown || axes.Keys.Any(GetButtonDown);
+		}
+
+		internal static void SendMouseMessages()
+		{
 			List<KeyValuePair<GameObject, string>> now = messages;
 			messages = new List<KeyValuePair<GameObject, string>>();
 			foreach (KeyValuePair<GameObject, string> m in now)
