@@ -184,7 +184,7 @@ public class SaveManager : MonoBehaviour
         {
             PlayerPrefs.SetInt(key, myMoves);
         }
-        else if (myMoves < currentScore)
+        else if (myMoves > 0 && myMoves < currentScore)
         {
             PlayerPrefs.SetInt(key, myMoves);
         }
