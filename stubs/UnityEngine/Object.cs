@@ -55,8 +55,14 @@ namespace UnityEngine
 				Engine.AwakeTree(this);
 		}
 
-		/// <summary>For the host: a TextMesh or ParticleSystem brings its renderer, as in Unity.</summary>
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T), true); }
+		/// <summary>For the host: a TextMesh or ParticleSystem brings its renderer, and a behaviour added to an active
+		/// object of a built scene wakes at once, as in Unity.</summary>
+		public T AddComponent<T>() where T : Component
+		{
+			T c = (T)AddComponent(typeof(T), true);
+			Engine.AwakeTree(this);
+			return c;
+		}
 
 		internal Component AddComponent(Type type, bool withRenderer)
 		{
