@@ -42,7 +42,16 @@ public static class Commands
 		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 			return true;
-		string rest = line.Trim().Substring(words[0].Length).Trim();
+		try { return Run(words, line.Trim().Substring(words[0].Length).Trim()); }
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			log.WriteLine("error: '" + line.Trim() + "': " + e.Message);
+			return true;
+		}
+	}
+
+	static bool Run(string[] words, string rest)
+	{
 		GameObject target;
 		switch (words[0])
 		{

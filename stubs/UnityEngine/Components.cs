@@ -44,7 +44,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material instanceMaterial;
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 		/// <summary>The renderer's own material, made on first use as in Unity.</summary>

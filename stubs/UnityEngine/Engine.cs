@@ -149,7 +149,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a method by name, private or on a base class too, as Unity's messages do.</summary>
-		public static void Send(Component target, string methodName, params object[] args)
+		internal static void Send(Component target, string methodName, params object[] args)
 		{
 			MethodInfo m = Method(target.GetType(), methodName);
 			if (m == null)

@@ -196,9 +196,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
-
 		public Transform Find(string childName)
 		{
 			foreach (Transform child in children)
