@@ -17,7 +17,7 @@ namespace UnityEngine
 		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly List<Invocation> invocations = new List<Invocation>();
 		static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		static string pendingScene;
 		static bool building;
 
@@ -99,8 +99,7 @@ namespace UnityEngine
 				if (co.Key.destroyed || !Step(co.Value))
 					coroutines.Remove(co);
 			foreach (MonoBehaviour mb in Behaviours(objects.ToArray()))
-				if (Method(mb.GetType(), "OnGUI") != null)
-					Send(mb, "OnGUI");
+				Send(mb, "OnGUI");
 			foreach (Object o in toDestroy.ToArray())
 				DestroyNow(o);
 			toDestroy.Clear();
@@ -170,7 +169,7 @@ namespace UnityEngine
 
 		static MethodInfo Method(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found))
 				return found;
@@ -241,7 +240,7 @@ namespace UnityEngine
 			GameObject copy = Copy(original, map);
 			copy.name = original.name + "(Clone)";
 			copy.transform.localPosition = original.transform.position;
-			foreach (KeyValuePair<Object, Object> pair in map.ToArray())
+			foreach (KeyValuePair<Object, Object> pair in map)
 			{
 				if (!(pair.Key is Component) || pair.Key is Transform)
 					continue;
