@@ -1,5 +1,5 @@
 // Plays Unity's part: registers the game's scenes, loads "Loading", the first, and runs frames of 1/30 s as typed
-// commands say. Unity's scene files are not written: Scenes.cs builds each scene in code.
+// commands say, and saves PlayerPrefs when it quits, as Unity does. Unity's scene files are not written: Scenes.cs builds each scene in code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,6 +16,7 @@ public static class Program
 		while ((line = Console.ReadLine()) != null && Commands.Run(line, Console.Out))
 		{
 		}
+		PlayerPrefs.Save();
 	}
 }
 

@@ -83,4 +83,15 @@ public class SaveTests : Play
 		Assert.Equal(12, data.GetLevelScore(2, 3, false));
 		Assert.Equal(18, data.GetLevelScore(2, 3, true));
 	}
+
+	[Fact]
+	public void QuittingThePlayerWritesTheSeenPicturesToTheFile()
+	{
+		TextReader input = System.Console.In;
+		System.Console.SetIn(new StringReader("frames 12\nclick Save1\nwait 1\nclick Normal\nwait 7\nclick Gallery\nwait 1\nclick Down\nwait 2\nquit"));
+		try { Program.Main(); }
+		finally { System.Console.SetIn(input); }
+		string file = Path.Combine(System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "Cognate", "playerprefs");
+		Assert.Contains("1-Gallery-1\t1", File.ReadAllLines(file));
+	}
 }
