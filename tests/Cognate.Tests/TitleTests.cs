@@ -11,7 +11,7 @@ public class TitleTests : Play
 		int before = LoadedObjects.MyLoadedSprites.Count;
 		Run("frames 4");
 		Assert.Equal("44%", Text("Percent"));
-		Assert.Equal("1", Text("Loaded"));
+		Assert.Equal((before + 1).ToString(), Text("Loaded"));
 		Assert.InRange(Find("ProgressBar").GetComponent<SpriteRenderer>().sprite.rect.width, 1, 63);
 		string shown = Run("frames 8");
 		Assert.Equal("Intro", Scene);
