@@ -142,7 +142,7 @@ public class PuzzleTests : Play
 		Run("click Level1\nwait 0.3");
 		Assert.Equal("E-1-1", Text("LevelName"));
 		Assert.Equal("3", Text("TargetScore"));
-		Moves("RLL");
+		Moves("RUR");
 		Run("wait 1.1");
 		Assert.Equal(3, SaveManager.GetScore(1, 1));
 		SaveManager.myMode = SaveManager.PuzzleMode.Normal;
