@@ -1,5 +1,6 @@
 // Plays Unity's part: registers the game's scenes, loads "Loading", the first, and runs frames of 1/30 s as typed
-// commands say, and saves PlayerPrefs when it quits, as Unity does. Unity's scene files are not written: Scenes.cs builds each scene in code.
+// commands say, and saves PlayerPrefs when it quits, as Unity does. Unity's scene files are not written: Scenes.cs
+// builds each scene in code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
