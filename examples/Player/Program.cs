@@ -45,7 +45,7 @@ public static class Commands
 		if (words.Length == 0)
 			return true;
 		try { return Run(words, line.Trim().Substring(words[0].Length).Trim()); }
-		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException || e is IndexOutOfRangeException)
 		{
 			log.WriteLine("error: '" + line.Trim() + "': " + e.Message);
 			return true;

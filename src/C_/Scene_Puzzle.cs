@@ -368,7 +368,7 @@ public class Scene_Puzzle : MonoBehaviour
 
 	private void Skip()
 	{
-		if(skipTimer >= 1)
+		if(skipTimer >= 1 || won)
 		{
 			return;
 		}
@@ -562,6 +562,7 @@ public class Scene_Puzzle : MonoBehaviour
 	}
 	private void ResetLevel()
 	{
+		CancelInvoke("FinishLevel");
 		moveQueue.Clear();
 		myMapStates.Clear();
 		

@@ -134,7 +134,7 @@ public class Transform_MoveFromPointToPoint : MonoBehaviour {
 			rotation += Time.deltaTime / fullRotationInSeconds;
 			if (rotation > 1)
 				rotation--;
-			transform.Rotate(0f, 0f, rotation);
+			transform.Rotate(0f, 0f, 360f * Time.deltaTime / fullRotationInSeconds);
 			bonusMovement = new Vector3(0f, 0f, 0f);
 			break;
 		case BonusMovement.CosineWave:

@@ -104,6 +104,7 @@ namespace UnityEngine
 
 		Particle[] held = new Particle[0];
 		public float emissionRate = 10;
+		public int maxParticles = 1000;
 		public bool isPlaying { get; private set; }
 		public bool isPaused { get; private set; }
 

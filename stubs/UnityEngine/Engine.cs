@@ -91,8 +91,7 @@ namespace UnityEngine
 					Send(mb, "Update");
 			foreach (Invocation inv in invocations.Where(i => i.time <= Time.time).OrderBy(i => i.time).ToArray())
 			{
-				invocations.Remove(inv);
-				if (!inv.target.destroyed)
+				if (invocations.Remove(inv) && !inv.target.destroyed)
 					Send(inv.target, inv.method);
 			}
 			foreach (var co in coroutines.ToArray())
@@ -188,6 +187,11 @@ namespace UnityEngine
 				invocations.Add(new Invocation { target = target, method = method, time = Time.time + time });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour target, string method)
+		{
+			invocations.RemoveAll(i => i.target == target && i.method == method);
+		}
+
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (Step(routine))
@@ -220,7 +224,8 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (ReferenceEquals(go, null))
 			{
-				((Component)obj).gameObject.components.Remove((Component)obj);
+				if (obj is Component)
+					((Component)obj).gameObject.components.Remove((Component)obj);
 				return;
 			}
 			objects.Remove(go);

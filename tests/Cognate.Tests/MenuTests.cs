@@ -177,6 +177,7 @@ public class MenuTests : Play
 		Assert.Equal(0, Count("LightSpirit"));
 		Assert.Equal(50, SaveManager.CalculateLevelPercent());
 		Assert.Equal(50, SaveManager.CalculatePerfectPercent());
+		Assert.Equal(SaveManager.PuzzleMode.Normal, SaveManager.myMode);
 		Assert.Equal(30, SaveManager.GetStarCount());
 		Assert.Equal(30, SaveManager.GetCheckCount());
 	}

@@ -24,7 +24,6 @@ public abstract class Play
 	protected Play()
 	{
 		PlayerPrefs.DeleteAll();
-		Language.GetFontMaster("English");
 		Language.SetLanguage("English");
 		Global.World = -1;
 		Global.Level = 1;

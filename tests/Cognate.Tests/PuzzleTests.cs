@@ -36,7 +36,7 @@ public class PuzzleTests : Play
 		Assert.Equal("1-1", Text("LevelName"));
 		Assert.Equal("6", Text("TargetScore"));
 		Assert.Equal("0", Text("CurrScore"));
-		Assert.StartsWith("Move both spirits with the directional buttons.\n", Text("Tutorial(Clone)"));
+		Assert.StartsWith("Move both spirits with the arrow keys.\n", Text("Tutorial(Clone)"));
 		Assert.Equal(20, Count("Dot(Clone)"));
 		Assert.Equal(1, Count("Demon(Clone)"));
 	}

@@ -88,7 +88,7 @@ public class SaveTests : Play
 	public void QuittingThePlayerWritesTheSeenPicturesToTheFile()
 	{
 		TextReader input = System.Console.In;
-		System.Console.SetIn(new StringReader("frames 12\nclick Save1\nwait 1\nclick Normal\nwait 7\nclick Gallery\nwait 1\nclick Down\nwait 2\nquit"));
+		System.Console.SetIn(new StringReader("frames 12\nclick Save1\nwait 1\nclick Normal\nwait 7\nclick Gallery\nwait 1\nclick Down\nwait 2\nframes 99999999999\nquit"));
 		try { Program.Main(); }
 		finally { System.Console.SetIn(input); }
 		string file = Path.Combine(System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "Cognate", "playerprefs");

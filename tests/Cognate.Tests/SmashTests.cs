@@ -73,6 +73,7 @@ public class SmashTests : Play
 		Assert.Equal("", Text("High2"));
 		Assert.Equal("New high score!", Text("NewHighScore"));
 		Assert.Equal("You unlocked new art!", Text("PointsToUnlockArt"));
+		Assert.Equal("Demon Smasher", Text("UnlockedArt"));
 		string spawns = Text("Spawns");
 		Run("wait 2");
 		Assert.Equal(spawns, Text("Spawns"));

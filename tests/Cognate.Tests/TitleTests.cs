@@ -12,8 +12,11 @@ public class TitleTests : Play
 		Run("frames 4");
 		Assert.Equal("44%", Text("Percent"));
 		Assert.Equal((before + 1).ToString(), Text("Loaded"));
-		Assert.InRange(Find("ProgressBar").GetComponent<SpriteRenderer>().sprite.rect.width, 1, 63);
-		string shown = Run("frames 8");
+		Sprite bar = Find("ProgressBar").GetComponent<SpriteRenderer>().sprite;
+		Assert.InRange(bar.rect.width, 1, 63);
+		Run("frames 1");
+		Assert.True(bar == null);
+		string shown = Run("frames 7");
 		Assert.Equal("Intro", Scene);
 		Assert.Contains("scene: Intro", shown);
 		Assert.Equal(9, LoadedObjects.MyLoadedSprites.Count - before);
@@ -83,8 +86,12 @@ public class TitleTests : Play
 	public void ALanguageButtonRendersTheTextsInItAndIsKept()
 	{
 		Open("Intro");
+		GameObject other = new GameObject("Other");
+		other.AddComponent<TextMesh>().font = Resources.Load<Font>("honokamarugo");
+		other.AddComponent<TextMesh_StringFromLanguage>().key = "intro_choose";
 		Run("click Japanese\nframes 2");
 		Assert.Equal("セーブを選んでください", Text("Title"));
+		Assert.Equal("セーブを選んでください", Text("Other"));
 		Assert.Equal("GL-AntiquePlus", Find("Title").GetComponent<TextMesh>().font.name);
 		Assert.Equal("削除", Text("Delete1"));
 		string prefs = File.ReadAllText(Path.Combine(System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "Cognate", "playerprefs"));

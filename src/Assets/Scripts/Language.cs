@@ -72,7 +72,7 @@ public class Language : MonoBehaviour {
     }
 
     public static FontMaster GetFontMaster(string key) {
-        if (text == null) {
+        if (FontData == null) {
             Initialize();
         }
 
@@ -180,8 +180,10 @@ public class Language : MonoBehaviour {
             case RuntimePlatform.Android:
                 platform = "adr";
                 break;
+            default:
+                platform = "psm";
+                break;
         }
-        platform = "psm";
         return platform;
     }
     private static string platform = string.Empty;

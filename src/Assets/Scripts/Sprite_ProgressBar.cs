@@ -118,6 +118,7 @@ public class Sprite_ProgressBar : MonoBehaviour {
                 originalRect.width = texture.width * percent;
                 break;
         }
+        Destroy(spriteRenderer.sprite);
         spriteRenderer.sprite = Sprite.Create(texture, originalRect, pivot);
     }
 

@@ -75,7 +75,7 @@ public class TextMesh_StringFromLanguage : MonoBehaviour {
             }
         }
 
-        if (currFont.FontNames[i] != newFont.FontNames[i]) {
+        if (i < currFont.FontNames.Count && currFont.FontNames[i] != newFont.FontNames[i]) {
             Font newfont = Resources.Load<Font>(newFont.FontNames[i]);
             textmesh.font = newfont;
             textmesh.renderer.material = newfont.material;

@@ -293,7 +293,7 @@ public class Screen_Smashing : MonoBehaviour {
 			}
 
 			pointsToUnlockArt.SetText(pointsToUnlockString);
-			unlockedArt.SetText(string.Empty);
+			unlockedArt.SetText(unlockedArtString);
 			
 			#region high score stuff
 			if (myPlace < 10) {

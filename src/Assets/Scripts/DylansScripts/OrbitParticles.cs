@@ -42,7 +42,7 @@ public class OrbParticles : MonoBehaviour
 
         for (int r = 0; r < particleCount + bonusParticles; r++)
         {
-            float rad = Mathf.Sqrt(Random.Range(0, particleCount * 30) / Mathf.PI) / 100f * scale;
+            float rad = Mathf.Sqrt(Random.Range(1, particleCount * 30) / Mathf.PI) / 100f * scale;
             myParticles.Add(new RotateParticle(rad, scale));
 
             myParticles[myParticles.Count - 1].color = color;
@@ -71,7 +71,7 @@ public class OrbParticles : MonoBehaviour
             myParticles[r].Update();
         }
 
-        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[200];
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSystem.maxParticles];
         int count = particleSystem.GetParticles(particles);
 
         for (int i = 0; i < count; i++)

@@ -268,6 +268,7 @@ public class SaveManager : MonoBehaviour
         int total = 60;
         int done = 0;
         string key = string.Empty;
+        PuzzleMode mode = myMode;
 
         for (int w = 1; w <= 6; w++)
         {
@@ -294,6 +295,7 @@ public class SaveManager : MonoBehaviour
                 }
             }
         }
+        myMode = mode;
         return 100 * done / total;
     }
 
@@ -316,6 +318,7 @@ public class SaveManager : MonoBehaviour
 
         string key = string.Empty;
         string ourkey = string.Empty;
+        PuzzleMode mode = myMode;
 
         for (int w = 1; w <= 6; w++)
         {
@@ -339,6 +342,7 @@ public class SaveManager : MonoBehaviour
                 }
             }
         }
+        myMode = mode;
         return 100 * done / total;
     }
 
