@@ -134,7 +134,7 @@ public class Transform_MoveFromPointToPoint : MonoBehaviour {
 			rotation += Time.deltaTime / fullRotationInSeconds;
 			if (rotation > 1)
 				rotation--;
-			transform.Rotate(0f, 0f, 360f * Time.deltaTime / fullRotationInSeconds);
+			transform.eulerAngles = new Vector3(0f, 0f, rotation * 360f);
 			bonusMovement = new Vector3(0f, 0f, 0f);
 			break;
 		case BonusMovement.CosineWave:

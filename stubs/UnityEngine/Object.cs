@@ -150,6 +150,7 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		public float angle;
+		public Vector3 eulerAngles { get { return new Vector3(0, 0, angle); } set { angle = value.z % 360; } }
 
 		public Vector3 position
 		{
