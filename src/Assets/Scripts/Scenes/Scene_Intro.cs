@@ -33,9 +33,9 @@ public class Scene_Intro : MonoBehaviour {
 		deleteButtonAnims = new List<ColliderAnimator_SetValuesOnEnterLeave>();
 		saveSelects = new List<SaveSelect>();
 
-		int save = 0;
+		int firstButton = 0;
 		if(Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer) {
-			save = 3;
+			firstButton = 3;
 			Buttons[0].SetActive(false);
 			Buttons[1].SetActive(false);
 			Buttons[2].SetActive(false);
@@ -44,7 +44,7 @@ public class Scene_Intro : MonoBehaviour {
 			Destroy(Buttons[2]);
 		}
 
-		for(int i = save; i < Buttons.Length; i++) {
+		for(int i = firstButton; i < Buttons.Length; i++) {
 			buttons.Add(Buttons[i].GetComponent<Collider_Button>());
 		}
 

@@ -98,9 +98,9 @@ public class Scene_LevelSelect : MonoBehaviour {
 			levelTexts.Add(LevelTexts[i].GetComponent<TextMesh>());
 		}
 
-		int save = 0;
+		int firstButton = 0;
 		if(Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer) {
-			save = 3;
+			firstButton = 3;
 			Buttons[0].SetActive(false);
 			Buttons[1].SetActive(false);
 			Buttons[2].SetActive(false);
@@ -110,7 +110,7 @@ public class Scene_LevelSelect : MonoBehaviour {
 		}
 
 		buttons = new List<Collider_Button>();
-		for(int i = save; i < Buttons.Length; i++) {
+		for(int i = firstButton; i < Buttons.Length; i++) {
 			buttons.Add(Buttons[i].GetComponent<Collider_Button>());
 		}
 
