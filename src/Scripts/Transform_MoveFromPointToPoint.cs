@@ -47,7 +47,7 @@ public class Transform_MoveFromPointToPoint : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		//Determine the rate at which you move
-		UnitsPerSec = Random.Range(UnitsPerSecMin, UnitsPerSecMax) * (1f + ((float)SpawnID) / SpawnSpeedMod);
+		UnitsPerSec = Random.Range(UnitsPerSecMin, UnitsPerSecMax) * (1f + SpawnID / SpawnSpeedMod);
 
 		//Determine spawning parameters
 		float controllingValue = (SpawnID - Direction.minSpawn) / (Direction.maxSpawn - Direction.minSpawn);

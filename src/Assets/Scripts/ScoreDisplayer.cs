@@ -8,8 +8,8 @@ public class ScoreDisplayer : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		score = (transform.Find("Score").GetComponent<TextMesh_StringFromLanguage>());
-		optimum = (transform.Find("Optimum").GetComponent<TextMesh_StringFromLanguage>());
+		score = transform.Find("Score").GetComponent<TextMesh_StringFromLanguage>();
+		optimum = transform.Find("Optimum").GetComponent<TextMesh_StringFromLanguage>();
 		anim = GetComponent<Animator>();
 	}
 	

@@ -296,7 +296,7 @@ public class Screen_Smashing : MonoBehaviour {
 			unlockedArt.SetText(unlockedArtString);
 			
 			#region high score stuff
-			if (myPlace < 10) {
+			if (myPlace < SaveManager.MAX_HIGHSCORES) {
 				
 				if (myPlace == 0) {
 					newHighScoreString = Language.GetString("smash_newhighscore");

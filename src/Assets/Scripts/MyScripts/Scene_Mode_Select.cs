@@ -201,7 +201,7 @@ public class Scene_Mode_Select : MonoBehaviour
 			if(buttons[i].Chosen) //if one of the menu items was clicked
 			{
 				targetScene = buttons[i].MyTarget; // change the target scene
-				if((int)buttons[i].MyTargetType == 0) // if target type = scene
+				if(buttons[i].MyTargetType == Collider_Button.TargetType.Scene) // if target type = scene
 				{
 					Invoke("ChangeScene", 0.4f);
 					return;

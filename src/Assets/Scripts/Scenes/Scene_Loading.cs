@@ -55,7 +55,7 @@ public class Scene_Loading : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float percentage = (float)count / (float)total;
+		float percentage = (float)count / total;
 		Debug.Log("Bar Percent: " + percentage);
 		progressBar.SetPercentage(percentage);
 		percentage *= 100;
