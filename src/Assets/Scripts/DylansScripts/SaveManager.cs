@@ -268,14 +268,12 @@ public class SaveManager : MonoBehaviour
         int total = 60;
         int done = 0;
         string key = string.Empty;
-        PuzzleMode mode = myMode;
 
         for (int w = 1; w <= 6; w++)
         {
             for (int l = 1; l <= 5; l++)
             {
-                myMode = PuzzleMode.Normal;
-                key = GetLevelKey(w, l);
+                key = GetLevelKey(w, l, PuzzleMode.Normal);
                 if (PlayerPrefs.HasKey(key))
                 {
                     if (PlayerPrefs.GetInt(key) > 0)
@@ -284,8 +282,7 @@ public class SaveManager : MonoBehaviour
                     }
                 }
 
-                myMode = PuzzleMode.A;
-                key = GetLevelKey(w, l);
+                key = GetLevelKey(w, l, PuzzleMode.A);
                 if (PlayerPrefs.HasKey(key))
                 {
                     if (PlayerPrefs.GetInt(key) > 0)
@@ -295,7 +292,6 @@ public class SaveManager : MonoBehaviour
                 }
             }
         }
-        myMode = mode;
         return 100 * done / total;
     }
 
@@ -318,14 +314,12 @@ public class SaveManager : MonoBehaviour
 
         string key = string.Empty;
         string ourkey = string.Empty;
-        PuzzleMode mode = myMode;
 
         for (int w = 1; w <= 6; w++)
         {
             for (int l = 1; l <= 5; l++)
             {
-                myMode = PuzzleMode.Normal;
-                key = GetLevelKey(w, l);
+                key = GetLevelKey(w, l, PuzzleMode.Normal);
                 ourkey = w + "-" + l;
                 
                 if (PlayerPrefs.HasKey(key) && PlayerPrefs.GetInt(key) > 0 && PlayerPrefs.GetInt(key) <= Global.BestScores[ourkey])
@@ -333,8 +327,7 @@ public class SaveManager : MonoBehaviour
                     done++;
                 }
 
-                myMode = PuzzleMode.A;
-                key = GetLevelKey(w, l);
+                key = GetLevelKey(w, l, PuzzleMode.A);
                 ourkey = w + "-" + l;
                 if (PlayerPrefs.HasKey(key) && PlayerPrefs.GetInt(key) > 0 && PlayerPrefs.GetInt(key) <= Global.BestScoresA[ourkey])
                 {
@@ -342,7 +335,6 @@ public class SaveManager : MonoBehaviour
                 }
             }
         }
-        myMode = mode;
         return 100 * done / total;
     }
 
